@@ -120,9 +120,12 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.OnRunBonus, RunBonus);
             TSingleton<EventSystem>.S.Register(EventID.OnCookerGet, PlayParticle);
             TSingleton<EventSystem>.S.Register(EventID.OnReborn, UpdateNewCountry);
-            // OnMoneyRefresh drives two handlers: the country list and the button visibility.
+            // OnMoneyRefresh drives three handlers: the country list, the button visibility and the
+            // money text.
             TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, UpdateNewCountry);
             TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, OnMoneyAddRefresh);
+            TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, UpdateMyUI);
+            TSingleton<EventSystem>.S.Register(EventID.OnExpAddRefresh, OnExpAddRefresh);
             TSingleton<EventSystem>.S.Register(EventID.OnRateTimeRefresh, UpdateRateTime);
             TSingleton<EventSystem>.S.Register(EventID.OnRateStateRefresh, UpdateRateState);
             // This starts the first bonus cycle when the panel is built.

@@ -49,6 +49,7 @@ namespace SydaTia.Game
             TMonoSingleton<GuideMgr>.S.RegisterGuideTrigger(typeof(CashierTrigger));
             TMonoSingleton<GuideMgr>.S.RegisterGuideTrigger(typeof(FoodLabTirgger));
             TMonoSingleton<GuideMgr>.S.RegisterGuideTrigger(typeof(RoomUnlockTrigger));
+            TMonoSingleton<GuideMgr>.S.RegisterGuideTrigger(typeof(TouchPeopleTrigger));
         }
 
     }

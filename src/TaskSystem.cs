@@ -38,6 +38,7 @@ namespace SydaTia.Game
             this.CreateTaskTrigger(typeof(Reborn));
             this.CreateTaskTrigger(typeof(FoodLevel));
             this.CreateTaskTrigger(typeof(CookEquip));
+            this.CreateTaskTrigger(typeof(CookStar));
             this.CreateTaskTrigger(typeof(End));
 
             taskOtherStep.Init();

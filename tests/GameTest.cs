@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SydaTia.Game.Tests
+{
+    /// <summary>
+    /// Each test starts the player afresh: no objects, no singletons, no loaded data, and an
+    /// empty save folder of its own.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected GameTest()
+        {
+            PlayerLoop.Reset();
+            foreach (Type type in typeof(GameMgr).Assembly.GetTypes())
+            {
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    if (t.IsGenericType && !t.ContainsGenericParameters && (t.GetGenericTypeDefinition() == typeof(TSingleton<>) || t.GetGenericTypeDefinition() == typeof(DataClassHandler<>)))
+                    {
+                        t.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).First().SetValue(null, null);
+                    }
+                }
+            }
+            PlayerInfoMgr.dataDirtyRecorder.isDirty = false;
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            if (Directory.Exists(Application.persistentDataPath))
+            {
+                Directory.Delete(Application.persistentDataPath, true);
+            }
+        }
+
+        protected static void Run(float seconds, float step = 0.05f)
+        {
+            for (float t = 0; t < seconds; t += step)
+            {
+                PlayerLoop.Step(step);
+            }
+        }
+
+        /// <summary>
+        /// Starts the game as the host does and runs it until gameplay has started.
+        /// </summary>
+        protected static void StartGame()
+        {
+            GameMgr.S.InitGameMgr();
+            Run(1.2f);
+        }
+    }
+}
