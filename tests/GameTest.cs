@@ -18,6 +18,15 @@ namespace SydaTia.Game.Tests
     {
         protected GameTest()
         {
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+            Restart();
+        }
+
+        /// <summary>
+        /// A new launch of the app: the save folder stays.
+        /// </summary>
+        protected static void Restart()
+        {
             PlayerLoop.Reset();
             foreach (Type type in typeof(GameMgr).Assembly.GetTypes())
             {
@@ -30,7 +39,6 @@ namespace SydaTia.Game.Tests
                 }
             }
             PlayerInfoMgr.dataDirtyRecorder.isDirty = false;
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
         }
 
         public void Dispose()
@@ -48,6 +56,15 @@ namespace SydaTia.Game.Tests
             {
                 PlayerLoop.Step(step);
             }
+        }
+
+        /// <summary>
+        /// Starts GameMgr and runs it until the start process has set up the player's data.
+        /// </summary>
+        protected static void StartProcess()
+        {
+            GameMgr.S.InitGameMgr();
+            Run(0.1f);
         }
 
         /// <summary>
