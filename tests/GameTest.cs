@@ -75,5 +75,23 @@ namespace SydaTia.Game.Tests
             GameMgr.S.InitGameMgr();
             Run(1.2f);
         }
+    
+        /// <summary>
+        /// The component T on the node at that path under a panel or object.
+        /// </summary>
+        protected static T Node<T>(Component root, string path)
+        {
+            return root.transform.Find(path).GetComponent<T>();
+        }
+
+        /// <summary>
+        /// Counts how often an event is sent.
+        /// </summary>
+        protected static int[] Count(EventID id)
+        {
+            int[] count = { 0 };
+            TSingleton<EventSystem>.S.Register(id, (key, param) => count[0]++);
+            return count;
+        }
     }
 }
