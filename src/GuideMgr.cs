@@ -30,7 +30,8 @@ namespace SydaTia.Game
     /// <summary>
     /// Tracks the unfinished guides of Resources/Table/TDGuide.json. A guide starts when all its
     /// triggers are ready (checked when tracking starts and whenever a trigger reports ready),
-    /// one guide at a time, and runs its steps in order; a finished guide is saved.
+    /// one guide at a time, and runs its steps in order; a finished guide stops its triggers and
+    /// is saved.
     /// </summary>
     public class GuideMgr : TMonoSingleton<GuideMgr>
     {
@@ -114,7 +115,6 @@ namespace SydaTia.Game
             }
             Log.i("Guide start: " + guide.data.id);
             m_Running = guide;
-            guide.triggers.ForEach(t => t.Stop());
             m_Guides.Remove(guide);
             m_StepIndex = 0;
             RunStep();
@@ -151,6 +151,7 @@ namespace SydaTia.Game
                 return;
             }
             Log.i("Guide finish: " + m_Running.data.id);
+            m_Running.triggers.ForEach(t => t.Stop());
             PlayerInfo.data.m_FinishGuideList.Add(m_Running.data.id);
             PlayerInfo.data.SetDataDirty();
             m_Running = null;
