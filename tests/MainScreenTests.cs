@@ -1,0 +1,205 @@
+using Ixberex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace SydaTia.Game.Tests
+{
+    public class MainScreenTests : GameTest
+    {
+        private GamingPanel m_Panel;
+
+        /// <summary>
+        /// A returning player past the guides with two restaurants open, started as the host does.
+        /// </summary>
+        private void StartReturning(int guestLevel = 1)
+        {
+            StartProcess();
+            PlayerInfo.data.m_MainLevel = 2;
+            PlayerInfo.data.m_GuestLevel = guestLevel;
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(0).Unlock();
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).Unlock();
+            PlayerInfo.data.m_FinishGuideList.AddRange(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 });
+            PlayerInfo.Save();
+            Restart();
+            StartGame();
+            m_Panel = (GamingPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel);
+        }
+
+        private T Get<T>(string node)
+        {
+            return Node<T>(m_Panel, node);
+        }
+
+        private bool Active(string node)
+        {
+            return m_Panel.transform.Find(node).gameObject.activeSelf;
+        }
+
+        /// <summary>
+        /// Runs the bonus cycle until that offer is shown.
+        /// </summary>
+        private void WaitOffer(string button)
+        {
+            for (int i = 0; i < 900 && !Active(button); i++)
+            {
+                Run(1f, 0.1f);
+            }
+            Assert.True(Active(button));
+        }
+
+        [Fact]
+        public void MoneyAndLevelAreShownAndAFullBarLevelsUp()
+        {
+            StartGame();
+            m_Panel = (GamingPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel);
+            PlayerInfo.data.AddGoldCount(1500, false);
+            Assert.Equal("1.5K", Get<Text>("m_MoneyText").text);
+            PlayerInfo.data.AddLevel(5, 1f);
+            Run(1.1f);
+            Assert.Equal(0.5f, Get<Image>("m_LevelFillIamge").fillAmount, 3);
+            PlayerInfo.data.AddLevel(5, 1f);
+            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel));
+            Assert.Equal(2, PlayerInfo.data.m_Level);
+        }
+
+        [Fact]
+        public void SideButtonsFollowTheGuideRestaurantsAndRebirth()
+        {
+            StartGame();
+            m_Panel = (GamingPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel);
+            Assert.False(Active("m_BoosterBtn"));
+            Get<Button>("m_GuideBtn4").onClick.Invoke();
+            PlayerInfo.data.AddGoldCount(0, false);
+            Assert.True(Active("m_BoosterBtn"));
+            Assert.True(Active("m_ChefBtn"));
+            Assert.False(Active("m_RestaurantBtn"));
+            Assert.False(Active("m_RebornButton"));
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(0).m_ItemLevel = 10;
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).Unlock();
+            PlayerInfo.data.AddGoldCount(0, false);
+            Assert.True(Active("m_RestaurantBtn"));
+            Assert.True(Active("m_RebornButton"));
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(0).m_ItemLevel = 1;
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).m_IsUnLock = false;
+            PlayerInfo.data.m_ReBornCount = 2;
+            PlayerInfo.data.AddGoldCount(0, false);
+            Assert.True(Active("m_RestaurantBtn"));
+            Assert.True(Active("m_RebornButton"));
+        }
+
+        [Fact]
+        public void GoldOfferPaysFifteenMinutesOfProfitOnlyForAFinishedAd()
+        {
+            StartReturning(4);
+            // 50 a customer, 30 customers a minute, 15 minutes.
+            Assert.Equal((BigInteger)1500, TMonoSingleton<LevelControl>.S.GetPerMinProf());
+            WaitOffer("m_GoldBonusButton");
+            Assert.Equal("22.5K", Get<Text>("m_GoldBonusCountText").text);
+            BigInteger gold = PlayerInfo.data.GetGoldCount();
+            Get<Button>("m_GoldBonusButton").onClick.Invoke();
+            Assert.Equal(gold + 22500, PlayerInfo.data.GetGoldCount());
+
+            TSingleton<AdsMgr>.S.isAdFinish = false;
+            WaitOffer("m_GoldBonusButton");
+            gold = PlayerInfo.data.GetGoldCount();
+            Get<Button>("m_GoldBonusButton").onClick.Invoke();
+            Assert.Equal(gold, PlayerInfo.data.GetGoldCount());
+            Assert.False(Active("m_GoldBonusButton"));
+        }
+
+        [Fact]
+        public void NothingIsOfferedWhileNoAdIsReady()
+        {
+            StartReturning(4);
+            TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady = false;
+            for (int i = 0; i < 200; i++)
+            {
+                Run(1f, 0.25f);
+                Assert.False(Active("m_GoldBonusButton") || Active("m_VipBonusButton") || Active("m_FireBonusButton") || Active("m_BusBonusButton"));
+            }
+        }
+
+        [Fact]
+        public void SpeedUpRunsTheGameFasterForItsTime()
+        {
+            StartReturning(4);
+            WaitOffer("m_FireBonusButton");
+            Get<Button>("m_FireBonusButton").onClick.Invoke();
+            Assert.Equal(2.5f, Time.timeScale);
+            Assert.True(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().enabled);
+            Run(59f, 0.5f);
+            Assert.Equal(2.5f, Time.timeScale);
+            Run(1.5f, 0.5f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().enabled);
+        }
+
+        [Fact]
+        public void ClosingTheVipPanelRestartsTheCycle()
+        {
+            StartReturning(4);
+            WaitOffer("m_VipBonusButton");
+            Get<Button>("m_VipBonusButton").onClick.Invoke();
+            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
+            Run(100f, 0.5f);
+            Assert.False(Active("m_GoldBonusButton") || Active("m_VipBonusButton") || Active("m_FireBonusButton"));
+            TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel).CloseSelfPanel();
+            bool offered = false;
+            for (int i = 0; i < 46; i++)
+            {
+                Run(1f, 0.5f);
+                offered |= Active("m_GoldBonusButton") || Active("m_VipBonusButton") || Active("m_FireBonusButton");
+            }
+            Assert.True(offered);
+        }
+
+        [Fact]
+        public void BusIsOfferedWhenCashiersServeFaster()
+        {
+            StartReturning();
+            WaitOffer("m_BusBonusButton");
+            Get<Button>("m_BusBonusButton").onClick.Invoke();
+            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+        }
+
+        [Fact]
+        public void RebirthConfirmMovesToTheNextCountryAndResetsTheRun()
+        {
+            StartReturning();
+            PlayerInfo.data.AddGoldCount(2000000, false);
+            TSingleton<CashierInfoHelper>.S.GetInfoById(0).ADDLevel();
+            Get<Button>("m_RebornButton").onClick.Invoke();
+            Assert.True(Active("m_RebornPanel"));
+            Transform list = m_Panel.transform.Find("m_RebornCountryListView");
+            Assert.Equal(3, list.childCount);
+            Node<Button>(list.GetChild(1), "m_Button").onClick.Invoke();
+            Assert.False(Active("m_RebornConfirmPanel"));
+            Node<Button>(list.GetChild(2), "m_Button").onClick.Invoke();
+            Assert.True(Active("m_RebornConfirmPanel"));
+            Assert.Equal("1M", Get<Text>("m_RebornConfirmGoldText").text);
+
+            Get<Button>("m_RebornConfirmButton").onClick.Invoke();
+            Assert.Equal(2, PlayerInfo.data.m_ReBornCount);
+            Assert.Equal((BigInteger)0, PlayerInfo.data.GetGoldCount());
+            Assert.Equal(1, PlayerInfo.data.GetUnlockMainLevel());
+            Assert.False(TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).m_IsUnLock);
+            Assert.Equal(1, TSingleton<CashierInfoHelper>.S.GetInfoById(0).m_level);
+            Assert.Equal("USAFlagButton", Get<Image>("m_RebornButton").sprite.name);
+            Run(10f);
+            Assert.True(PlayerInfo.data.GetGoldCount() > 0);
+        }
+
+        [Fact]
+        public void OfflinePopupOpensOnlyPastTwoMinutesAway()
+        {
+            StartReturning();
+            PlayerInfo.data.m_OfflineTime = 120;
+            GamingPanel.TryOpenOfflinePanel();
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
+            PlayerInfo.data.m_OfflineTime = 121;
+            GamingPanel.TryOpenOfflinePanel();
+            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
+        }
+    }
+}
