@@ -707,6 +707,7 @@ namespace SydaTia.Game
             // Only one shake sequence exists, so starting a new shake stops the previous button's.
             // Rotation and scale are reset so a stopped shake does not leave the new button
             // tilted.
+            Log.i("Bonus offer: " + objButton.name);
             m_ShakeTweener.Kill();
             m_ShakeTweener = DOTween.Sequence();
             objButton.transform.localEulerAngles = Vector3.zero;
