@@ -64,7 +64,7 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// A new player's roster, cashiers and restaurants, from the tables.
+        /// A new player's chef roster and task chains.
         /// </summary>
         public void InitNewPlayer()
         {

@@ -201,5 +201,46 @@ namespace SydaTia.Game.Tests
             GamingPanel.TryOpenOfflinePanel();
             Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
         }
+    
+        [Fact]
+        public void ButtonsOpenTheirPanels()
+        {
+            StartReturning();
+            string[] buttons = { "m_BoosterBtn", "m_ChefBtn", "m_RestaurantBtn", "m_GuideBtn", "m_GuideBtn2", "m_GuideBtn3" };
+            UIID[] panels = { UIID.BoosterPanel, UIID.CookManagePanel, UIID.FoodLabPanel, UIID.UpgradeFloatPanel, UIID.BandPanel, UIID.CashierPanel };
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                Get<Button>(buttons[i]).onClick.Invoke();
+                Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(panels[i]));
+            }
+        }
+
+        [Fact]
+        public void BoostBarCountsDownAndChefsAndTheTestButtonShow()
+        {
+            StartProcess();
+            PlayerInfo.data.m_RateTime = 3;
+            PlayerInfo.data.m_RateLevel = 2;
+            PlayerInfo.Save();
+            Restart();
+            StartGame();
+            m_Panel = (GamingPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.GamingPanel);
+            Run(1f);
+            Assert.Equal(2 / 21600f, Get<Image>("m_Slider").fillAmount, 6);
+            Assert.True(Active("m_BoosterSpineList2"));
+            Assert.False(Active("m_BoosterSpineList0"));
+            Run(2f);
+            Assert.Equal(0, Get<Image>("m_Slider").fillAmount);
+            Assert.True(Active("m_BoosterSpineList0"));
+            Assert.False(Active("m_BoosterSpineList2"));
+
+            TSingleton<EventSystem>.S.Send(EventID.OnCookerGet, 1);
+            Assert.True(Get<ParticleSystem>("m_ParticleSystem").isPlaying);
+
+            Get<Button>("m_AddGold").onClick.Invoke();
+            Assert.Equal(new BigInteger("1000000000000000000000000000000000"), PlayerInfo.data.GetGoldCount());
+            Assert.Equal(21, PlayerInfo.data.m_ChefInfo.ChefList[6]);
+            Assert.Equal(2, PlayerInfo.data.m_Level);
+        }
     }
 }
