@@ -37,8 +37,7 @@ namespace Ixberex
             AbstractPanel panel = FindPanel(uiID);
             if (panel == null)
             {
-                string prefab = s_PanelPrefabs.TryGetValue(id, out string path) ? path : "UI/" + uiID;
-                GameObject asset = Resources.Load(prefab) as GameObject;
+                GameObject asset = Resources.Load(s_PanelPrefabs[id]) as GameObject;
                 GameObject go = asset != null ? Instantiate(asset) : new GameObject(uiID.ToString());
                 go.transform.SetParent(transform);
                 panel = go.GetComponent<AbstractPanel>() ?? go.AddComponent<AbstractPanel>();
