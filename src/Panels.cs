@@ -28,9 +28,11 @@ namespace SydaTia.Game
     public class UpgradeButtonHolderPanel : AbstractPanel
     {
         [SerializeField] private IUListView m_ListView;
+        [SerializeField] private Button button_Back;
 
         protected override void OnUIInit()
         {
+            button_Back.onClick.AddListener(CloseSelfPanel);
             m_ListView.SetCellRenderer((cell, index) =>
             {
                 cell.GetComponent<UpgradeButton>().SetUpgradeInfo(this, TSingleton<CashierInfoHelper>.S.GetInfoById(index));
@@ -96,10 +98,54 @@ namespace SydaTia.Game
     }
 
     /// <summary>
-    /// The VIP offer; closing it restarts the bonus cycle.
+    /// Shows a rewarded ad as the gold offer does: readiness on "Reward0", the ad under the
+    /// placement "BounsReward"; onReward runs only when the ad was shown and rewarded.
     /// </summary>
-    public class VipBonusPanel : AbstractPanel
+    public static class RewardAdHelper
     {
+        public static void Show(string rewardID, Action onReward)
+        {
+            if (!TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)
+            {
+                TSingleton<FloatMessage>.S.ShowMsg("AD is not available");
+                return;
+            }
+            AdDisplayer.Builder().SetPlacementID("BounsReward").SetOnAdShowResultCallback((isShowSuccess, isRewardSuccess, id) =>
+            {
+                if (isShowSuccess && isRewardSuccess)
+                {
+                    onReward();
+                }
+                else
+                {
+                    TSingleton<FloatMessage>.S.ShowMsg("The advertisement didn't finish");
+                }
+            }).Show(rewardID);
+        }
+    }
+
+    /// <summary>
+    /// An offer of the bonus cycle: its reward button shows a rewarded ad, pays the offer and
+    /// closes it; closing it restarts the bonus cycle.
+    /// </summary>
+    public abstract class BonusPanel : AbstractPanel
+    {
+        [SerializeField] private Button button_Back;
+        [SerializeField] private Button button_Reward;
+        [SerializeField] protected Text m_RewardText;
+
+        protected override void OnUIInit()
+        {
+            button_Back.onClick.AddListener(CloseSelfPanel);
+            button_Reward.onClick.AddListener(() => RewardAdHelper.Show(GetType().Name, () =>
+            {
+                Reward();
+                CloseSelfPanel();
+            }));
+        }
+
+        protected abstract void Reward();
+
         protected override void BeforDestroy()
         {
             TSingleton<EventSystem>.S.Send(EventID.OnRunBonus);
@@ -107,13 +153,98 @@ namespace SydaTia.Game
     }
 
     /// <summary>
-    /// The bus offer; closing it restarts the bonus cycle.
+    /// The VIP offer: 15 minutes of profit.
     /// </summary>
-    public class BusBonusPanel : AbstractPanel
+    public class VipBonusPanel : BonusPanel
     {
+        private BigInteger m_RewardGoldCount = 0;
+
+        protected override void OnOpen()
+        {
+            m_RewardGoldCount = TMonoSingleton<LevelControl>.S.GetPerMinProf() * 15;
+            m_RewardText.text = StringHelper.FormatBigMoney(m_RewardGoldCount);
+        }
+
+        protected override void Reward()
+        {
+            PlayerInfo.data.AddGoldCount(m_RewardGoldCount, true, true);
+        }
+    }
+
+    /// <summary>
+    /// The bus offer: a bus of customers at once.
+    /// </summary>
+    public class BusBonusPanel : BonusPanel
+    {
+        protected override void OnOpen()
+        {
+            m_RewardText.text = TMonoSingleton<LevelControl>.S.GetBusInitMan().ToString();
+        }
+
+        protected override void Reward()
+        {
+            int count = TMonoSingleton<LevelControl>.S.GetBusInitMan();
+            for (int i = 0; i < count; i++)
+            {
+                TMonoSingleton<ManController>.S.SpawnMan();
+            }
+            Log.i("Bus brought " + count + " customers");
+        }
+    }
+
+    /// <summary>
+    /// The time away and what it earned: the profit per minute for each whole minute, paid when
+    /// the popup closes.
+    /// </summary>
+    public class OfflinePanel : AbstractPanel
+    {
+        [SerializeField] private Button button_Back;
+        [SerializeField] private Text m_TimeText;
+        [SerializeField] private Text m_EarnText;
+        private BigInteger m_EarnCount = 0;
+
+        protected override void OnUIInit()
+        {
+            button_Back.onClick.AddListener(CloseSelfPanel);
+        }
+
+        protected override void OnPanelOpen(params object[] args)
+        {
+            long seconds = (long)args[0];
+            m_EarnCount = TMonoSingleton<LevelControl>.S.GetPerMinProf() * (seconds / 60);
+            m_TimeText.text = TimeSpan.FromSeconds(seconds).ToString();
+            m_EarnText.text = StringHelper.FormatBigMoney(m_EarnCount);
+            Log.i("Away " + m_TimeText.text + ", earned " + m_EarnText.text);
+        }
+
         protected override void BeforDestroy()
         {
-            TSingleton<EventSystem>.S.Send(EventID.OnRunBonus);
+            PlayerInfo.data.AddGoldCount(m_EarnCount, true, true);
+        }
+    }
+
+    /// <summary>
+    /// Shows the new level; closing it sends the new progress so the main screen shows it.
+    /// </summary>
+    public class LevelUpPanel : AbstractPanel
+    {
+        [SerializeField] private Button button_Back;
+        [SerializeField] private Text m_LevelText;
+
+        protected override void OnUIInit()
+        {
+            button_Back.onClick.AddListener(CloseSelfPanel);
+        }
+
+        protected override void OnPanelOpen(params object[] args)
+        {
+            m_LevelText.text = args[0].ToString();
+            Log.i("Level up: " + m_LevelText.text);
+        }
+
+        protected override void BeforDestroy()
+        {
+            TSingleton<EventSystem>.S.Send(EventID.OnExpAddRefresh, PlayerInfo.data.GetExpProgress());
         }
     }
 }

@@ -108,7 +108,7 @@ namespace SydaTia.Game.Tests
             foodLab.Start((ready, t) => { });
             TSingleton<EventSystem>.S.Send(EventID.OnFoodLabGuideStart);
             Assert.True(foodLab.isReady);
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.OfflinePanel);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.OfflinePanel, 600L);
             Assert.False(foodLab.isReady);
             TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(UIID.OfflinePanel);
 

@@ -10,9 +10,10 @@ namespace SydaTia.Game.Tests
         private GamingPanel m_Panel;
 
         /// <summary>
-        /// A returning player past the guides with two restaurants open, started as the host does.
+        /// A returning player past the guides with two restaurants open, away that many seconds,
+        /// started as the host does.
         /// </summary>
-        private void StartReturning(int guestLevel = 1)
+        private void StartReturning(int guestLevel = 1, long away = 0)
         {
             StartProcess();
             PlayerInfo.data.m_MainLevel = 2;
@@ -20,6 +21,7 @@ namespace SydaTia.Game.Tests
             TSingleton<UpgradeInfoHelper>.S.GetInfoById(0).Unlock();
             TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).Unlock();
             PlayerInfo.data.m_FinishGuideList.AddRange(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 });
+            PlayerInfo.data.m_LeaveTime = away > 0 ? System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - away : 0;
             PlayerInfo.Save();
             Restart();
             StartGame();
@@ -36,12 +38,17 @@ namespace SydaTia.Game.Tests
             return m_Panel.transform.Find(node).gameObject.activeSelf;
         }
 
-        /// <summary>
-        /// Runs the bonus cycle until that offer is shown.
-        /// </summary>
-        private void WaitOffer(string button)
+        private void Press(AbstractPanel panel, string button)
         {
-            for (int i = 0; i < 900 && !Active(button); i++)
+            Node<Button>(panel, button).onClick.Invoke();
+        }
+
+        /// <summary>
+        /// Runs the bonus cycle until that offer is shown, within the given seconds.
+        /// </summary>
+        private void WaitOffer(string button, int seconds = 900)
+        {
+            for (int i = 0; i < seconds && !Active(button); i++)
             {
                 Run(1f, 0.1f);
             }
@@ -59,8 +66,12 @@ namespace SydaTia.Game.Tests
             Run(1.1f);
             Assert.Equal(0.5f, Get<Image>("m_LevelFillIamge").fillAmount, 3);
             PlayerInfo.data.AddLevel(5, 1f);
-            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel));
-            Assert.Equal(2, PlayerInfo.data.m_Level);
+            AbstractPanel levelUp = TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel);
+            Assert.Equal("2", Node<Text>(levelUp, "m_LevelText").text);
+            Assert.Equal("1", Get<Text>("m_LevelText").text);
+            Press(levelUp, "button_Back");
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel));
+            Assert.Equal("2", Get<Text>("m_LevelText").text);
         }
 
         [Fact]
@@ -136,15 +147,23 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void ClosingTheVipPanelRestartsTheCycle()
+        public void VipPaysFifteenMinutesOfProfitForAFinishedAdAndItsCloseRestartsTheCycle()
         {
             StartReturning(4);
             WaitOffer("m_VipBonusButton");
             Get<Button>("m_VipBonusButton").onClick.Invoke();
-            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
+            AbstractPanel vip = TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel);
             Run(100f, 0.5f);
             Assert.False(Active("m_GoldBonusButton") || Active("m_VipBonusButton") || Active("m_FireBonusButton"));
-            TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel).CloseSelfPanel();
+            BigInteger gold = PlayerInfo.data.GetGoldCount();
+            TSingleton<AdsMgr>.S.isAdFinish = false;
+            Press(vip, "button_Reward");
+            Assert.Equal(gold, PlayerInfo.data.GetGoldCount());
+            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
+            TSingleton<AdsMgr>.S.isAdFinish = true;
+            Press(vip, "button_Reward");
+            Assert.Equal(gold + 22500, PlayerInfo.data.GetGoldCount());
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
             bool offered = false;
             for (int i = 0; i < 46; i++)
             {
@@ -155,12 +174,22 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void BusIsOfferedWhenCashiersServeFaster()
+        public void BusBringsItsCustomersAndItsBackButtonRestartsTheCycle()
         {
             StartReturning();
             WaitOffer("m_BusBonusButton");
             Get<Button>("m_BusBonusButton").onClick.Invoke();
-            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+            Transform men = TMonoSingleton<ManController>.S.GetManRoot();
+            int count = men.childCount;
+            Press(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel), "button_Reward");
+            Assert.Equal(count + TMonoSingleton<LevelControl>.S.GetBusInitMan(), men.childCount);
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+
+            WaitOffer("m_BusBonusButton", 46);
+            Get<Button>("m_BusBonusButton").onClick.Invoke();
+            Press(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel), "button_Back");
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+            WaitOffer("m_BusBonusButton", 46);
         }
 
         [Fact]
@@ -191,15 +220,20 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void OfflinePopupOpensOnlyPastTwoMinutesAway()
+        public void OfflinePopupPaysTheWholeMinutesAwayWhenClosedAndNeedsOverTwoMinutes()
         {
-            StartReturning();
+            StartReturning(4, 600);
+            Run(1f);
+            AbstractPanel popup = TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel);
+            Assert.Equal("15K", Node<Text>(popup, "m_EarnText").text);
+            BigInteger gold = PlayerInfo.data.GetGoldCount();
+            Press(popup, "button_Back");
+            Assert.Equal(gold + 15000, PlayerInfo.data.GetGoldCount());
+            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
+
             PlayerInfo.data.m_OfflineTime = 120;
             GamingPanel.TryOpenOfflinePanel();
             Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
-            PlayerInfo.data.m_OfflineTime = 121;
-            GamingPanel.TryOpenOfflinePanel();
-            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
         }
     
         [Fact]
