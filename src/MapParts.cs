@@ -1,17 +1,24 @@
 using System.Collections.Generic;
 using Ixberex;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace SydaTia.Game
 {
     /// <summary>
-    /// One restaurant of the map: shown once open.
+    /// One restaurant of the map: shown once open. A tap opens its upgrade panel, with its place
+    /// in the map's list as its index.
     /// </summary>
     public class EachRestaurant : MonoBehaviour
     {
         [SerializeField] private GameObject m_NormalState;
         [SerializeField] private GameObject m_LockState;
         private int m_Index = -1;
+
+        private void Awake()
+        {
+            GetComponent<Button>().onClick.AddListener(() => TMonoSingleton<UIShowControl>.S.OpenUpgradeFloatPanel(transform.GetSiblingIndex()));
+        }
 
         public void HideExtraObjects()
         {

@@ -67,7 +67,8 @@ namespace SydaTia.Game
     }
 
     /// <summary>
-    /// A country of the rebirth list; tapping the next country opens the rebirth confirm view.
+    /// A country of the rebirth list; tapping the next country opens the rebirth confirm view
+    /// once gold covers its price. Its button is enabled while it does.
     /// </summary>
     public class CountryUnlockItem : MonoBehaviour
     {
@@ -86,11 +87,21 @@ namespace SydaTia.Game
             m_Panel = panel;
             m_Country = country;
             m_Flag.sprite = panel.FindSprite("CountryFlag" + country);
+            m_Button.enabled = CanUnlock();
+        }
+
+        /// <summary>
+        /// The next country, for the unlockMoney of its table row, as the confirm view shows it.
+        /// </summary>
+        private bool CanUnlock()
+        {
+            return m_Country == PlayerInfo.data.m_ReBornCount + 1
+                && PlayerInfo.data.GetGoldCount() >= new BigInteger(TDRebornTable.GetRebornById(m_Country - 1).unlockMoney);
         }
 
         private void OnClick()
         {
-            if (m_Country == PlayerInfo.data.m_ReBornCount + 1)
+            if (CanUnlock())
             {
                 m_Panel.ShowRebornConfirmPanel();
             }

@@ -84,6 +84,19 @@ namespace SydaTia.Game.Tests
             return root.transform.Find(path).GetComponent<T>();
         }
 
+        protected static AbstractPanel Panel(UIID id)
+        {
+            return TMonoSingleton<UIMgr>.S.FindPanel(id);
+        }
+
+        /// <summary>
+        /// Presses the button at that path under a panel or object.
+        /// </summary>
+        protected static void Press(Component root, string button)
+        {
+            Node<UnityEngine.UI.Button>(root, button).onClick.Invoke();
+        }
+
         /// <summary>
         /// Counts how often an event is sent.
         /// </summary>

@@ -7,11 +7,6 @@ namespace SydaTia.Game.Tests
 {
     public class GuideTests : GameTest
     {
-        private static AbstractPanel Panel(UIID id)
-        {
-            return TMonoSingleton<UIMgr>.S.FindPanel(id);
-        }
-
         [Fact]
         public void FirstRunGuidesRunOnTheirTapsAndAreSaved()
         {

@@ -38,11 +38,6 @@ namespace SydaTia.Game.Tests
             return m_Panel.transform.Find(node).gameObject.activeSelf;
         }
 
-        private void Press(AbstractPanel panel, string button)
-        {
-            Node<Button>(panel, button).onClick.Invoke();
-        }
-
         /// <summary>
         /// Runs the bonus cycle until that offer is shown, within the given seconds.
         /// </summary>
@@ -196,19 +191,24 @@ namespace SydaTia.Game.Tests
         public void RebirthConfirmMovesToTheNextCountryAndResetsTheRun()
         {
             StartReturning();
-            PlayerInfo.data.AddGoldCount(2000000, false);
+            PlayerInfo.data.AddGoldCount(999999, false);
             TSingleton<CashierInfoHelper>.S.GetInfoById(0).ADDLevel();
             Get<Button>("m_RebornButton").onClick.Invoke();
             Assert.True(Active("m_RebornPanel"));
-            Transform list = m_Panel.transform.Find("m_RebornCountryListView");
+            Transform list = m_Panel.transform.Find("m_RebornPanel/m_RebornCountryListView");
             Assert.Equal(3, list.childCount);
-            Node<Button>(list.GetChild(1), "m_Button").onClick.Invoke();
-            Assert.False(Active("m_RebornConfirmPanel"));
             Node<Button>(list.GetChild(2), "m_Button").onClick.Invoke();
-            Assert.True(Active("m_RebornConfirmPanel"));
-            Assert.Equal("1M", Get<Text>("m_RebornConfirmGoldText").text);
+            Assert.False(Active("m_RebornPanel/m_RebornConfirmPanel"));
+            Assert.False(Node<Button>(list.GetChild(2), "m_Button").enabled);
+            PlayerInfo.data.AddGoldCount(1, false);
+            Assert.True(Node<Button>(list.GetChild(2), "m_Button").enabled);
+            Node<Button>(list.GetChild(1), "m_Button").onClick.Invoke();
+            Assert.False(Get<Button>("m_RebornPanel/m_RebornConfirmPanel/m_RebornConfirmButton").gameObject.activeInHierarchy);
+            Node<Button>(list.GetChild(2), "m_Button").onClick.Invoke();
+            Assert.True(Get<Button>("m_RebornPanel/m_RebornConfirmPanel/m_RebornConfirmButton").gameObject.activeInHierarchy);
+            Assert.Equal("1M", Get<Text>("m_RebornPanel/m_RebornConfirmPanel/m_RebornConfirmGoldText").text);
 
-            Get<Button>("m_RebornConfirmButton").onClick.Invoke();
+            Get<Button>("m_RebornPanel/m_RebornConfirmPanel/m_RebornConfirmButton").onClick.Invoke();
             Assert.Equal(2, PlayerInfo.data.m_ReBornCount);
             Assert.Equal((BigInteger)0, PlayerInfo.data.GetGoldCount());
             Assert.Equal(1, PlayerInfo.data.GetUnlockMainLevel());

@@ -39,9 +39,14 @@ namespace SydaTia.Game.Tests
             Assert.Equal((BigInteger)600, TMonoSingleton<LevelControl>.S.GetPerMinProf());
             Run(7f);
             Assert.Equal((BigInteger)50, PlayerInfo.data.GetGoldCount());
-            Run(6f);
-            Assert.Same(TMonoSingleton<GameObjectPoolMgr>.S.transform, man.parent);
-            Assert.False(man.gameObject.activeSelf);
+            // Watched each frame: a later customer may take the same object from its pool.
+            bool recycled = false;
+            for (int i = 0; i < 120 && !recycled; i++)
+            {
+                Run(0.05f);
+                recycled = man.parent == TMonoSingleton<GameObjectPoolMgr>.S.transform && !man.gameObject.activeSelf;
+            }
+            Assert.True(recycled);
         }
 
         [Fact]

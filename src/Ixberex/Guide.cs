@@ -20,11 +20,12 @@ namespace Ixberex
     /// </summary>
     public interface IUINodeFinder
     {
-        Transform FindNode(bool includeInactive);
+        Transform FindNode(bool activeOnly);
     }
 
     /// <summary>
-    /// Finds a node by its path under the UI root, such as "GamingPanel/m_GuideBtn4".
+    /// Finds a node by its path under the UI root, such as "GamingPanel/m_GuideBtn4"; a hidden
+    /// node too unless activeOnly, since a guide step may show its target.
     /// </summary>
     public class UINodeFinder : IUINodeFinder
     {
@@ -35,10 +36,10 @@ namespace Ixberex
             m_Path = path;
         }
 
-        public Transform FindNode(bool includeInactive)
+        public Transform FindNode(bool activeOnly)
         {
             Transform node = TMonoSingleton<UIMgr>.S.transform.Find(m_Path);
-            if (node == null || !includeInactive && !node.gameObject.activeInHierarchy)
+            if (node == null || activeOnly && !node.gameObject.activeInHierarchy)
             {
                 return null;
             }

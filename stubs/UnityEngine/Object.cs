@@ -204,6 +204,7 @@ namespace UnityEngine
         public Transform parent { get { return m_Parent; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
+        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         /// <summary>
         /// World position: the parent's position plus the local one (no rotation or scale).
