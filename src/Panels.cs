@@ -46,23 +46,71 @@ namespace SydaTia.Game
     }
 
     /// <summary>
-    /// A dish of the food lab: its sprite once unlocked, a lock before.
+    /// A dish of the food lab: its sprite once unlocked, a lock before. Once unlocked, a rewarded
+    /// ad raises its restaurant's dish level; then its button waits 300 s of game time, or until
+    /// OnCleanAllAdCD.
     /// </summary>
     public class FoodLabItem : BaseItemView<Sprite>
     {
         [SerializeField] private Image m_Icon;
         [SerializeField] private GameObject m_Lock;
+        [SerializeField] private Button m_UpgradeButton;
+        [SerializeField] private Text m_TimeText;
+        private UpgradeInfo m_Info;
+
+        private void Awake()
+        {
+            m_UpgradeButton.onClick.AddListener(OnUpgradeClick);
+            TSingleton<EventSystem>.S.Register(EventID.OnCleanAllAdCD, OnCleanAllAdCD);
+        }
+
+        private void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnCleanAllAdCD, OnCleanAllAdCD);
+        }
 
         public void BLock(bool isLock)
         {
             m_Lock.SetActive(isLock);
             m_Icon.enabled = !isLock;
+            m_UpgradeButton.gameObject.SetActive(!isLock);
         }
 
         public override void SetItemInfo(BaseItemInfo<Sprite> info)
         {
             m_Icon.sprite = info.Data;
+            m_Info = TSingleton<UpgradeInfoHelper>.S.GetInfoById(info.Index);
             BLock(false);
+        }
+
+        private void OnUpgradeClick()
+        {
+            if (m_Info.GetFoodWaitTime() > 0)
+            {
+                return;
+            }
+            RewardAdHelper.Show("FoodLevel", () =>
+            {
+                m_Info.FoodLevel++;
+                m_Info.SetFoodWaitTime(300);
+                m_Info.SetDataDirty();
+                Log.i("Dish " + (m_Info.m_ID + 1) + " at level " + m_Info.FoodLevel);
+            });
+        }
+
+        private void OnCleanAllAdCD(int key, params object[] param)
+        {
+            if (m_Info != null)
+            {
+                m_Info.SetFoodWaitTime(0);
+            }
+        }
+
+        private void Update()
+        {
+            float wait = m_Info != null ? m_Info.GetFoodWaitTime() : 0;
+            m_UpgradeButton.enabled = wait <= 0;
+            m_TimeText.text = wait > 0 ? (int)Math.Ceiling(wait) + "s" : "";
         }
     }
 

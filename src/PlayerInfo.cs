@@ -155,7 +155,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Counts the boost down each second; when it ends the rate level and guest rate go back.
+        /// Counts the boost down each second; when it ends the rate level and guest rate go back,
+        /// and customers come at the normal speed again.
         /// </summary>
         public void CheckRateTime()
         {
@@ -174,6 +175,7 @@ namespace SydaTia.Game
                     m_RateTimerID = -1;
                     m_RateLevel = 0;
                     m_GuestRate = 1;
+                    TMonoSingleton<ManController>.S.RunSpawnMan();
                     TSingleton<EventSystem>.S.Send(EventID.OnRateStateRefresh);
                 }
             }, 1);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Ixberex;
+using UnityEngine;
 
 namespace SydaTia.Game
 {
@@ -14,6 +15,10 @@ namespace SydaTia.Game
         public int Chef1 = -1;
         public int Chef2 = -1;
         public int FoodLevel = 1;
+        /// <summary>
+        /// Game time until which the dish's upgrade waits; not saved.
+        /// </summary>
+        private float m_FoodWaitEnd;
 
         public UpgradeInfo()
         {
@@ -24,6 +29,16 @@ namespace SydaTia.Game
         {
             m_IsUnLock = true;
             SetDataDirty();
+        }
+
+        public float GetFoodWaitTime()
+        {
+            return m_FoodWaitEnd - Time.time;
+        }
+
+        public void SetFoodWaitTime(float seconds)
+        {
+            m_FoodWaitEnd = Time.time + seconds;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System;
 using Ixberex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -131,6 +132,44 @@ namespace SydaTia.Game
             TMonoSingleton<ManController>.S.RunSpawnMan();
             Log.i("Guest level " + PlayerInfo.data.m_GuestLevel);
             UpdateUI();
+        }
+    }
+
+    /// <summary>
+    /// The booster: a rewarded ad adds a third of the boost bar, up to full, and customers come
+    /// twice as fast while it lasts.
+    /// </summary>
+    public class BoosterPanel : AbstractPanel
+    {
+        /// <summary>
+        /// Seconds a finished ad adds, and the full bar.
+        /// </summary>
+        private const int BoostTime = 7200;
+        private const int FullTime = 21600;
+
+        [SerializeField] private Button button_Back;
+        [SerializeField] private Button button_Reward;
+
+        protected override void OnUIInit()
+        {
+            button_Back.onClick.AddListener(CloseSelfPanel);
+            button_Reward.onClick.AddListener(() => RewardAdHelper.Show("Booster", AddBoost));
+        }
+
+        /// <summary>
+        /// The rate level is the thirds of the bar filled, a part filled third counting.
+        /// </summary>
+        private void AddBoost()
+        {
+            PlayerInfo data = PlayerInfo.data;
+            data.m_RateTime = Math.Min(data.m_RateTime + BoostTime, FullTime);
+            data.m_RateLevel = (data.m_RateTime + BoostTime - 1) / BoostTime;
+            data.m_GuestRate = 2;
+            data.SetDataDirty();
+            TMonoSingleton<ManController>.S.RunSpawnMan();
+            data.CheckRateTime();
+            TSingleton<EventSystem>.S.Send(EventID.OnRateTimeRefresh);
+            Log.i("Boost " + data.m_RateTime + " s, rate level " + data.m_RateLevel);
         }
     }
 }

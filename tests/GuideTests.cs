@@ -42,14 +42,14 @@ namespace SydaTia.Game.Tests
             Run(1.5f);
             Assert.Null(Panel(UIID.MyGuidePanel));
 
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CookManagePanel);
-            TSingleton<EventSystem>.S.Send(EventID.OnChefGuideStart);
+            Press(Panel(UIID.GamingPanel), "m_ChefBtn");
             Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(EngineUI.MaskPanel));
             Run(1.5f);
             Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(EngineUI.MaskPanel));
             Assert.NotNull(Panel(UIID.MyGuidePanel));
             Assert.False(TMonoSingleton<GuideMgr>.S.IsGuideFinish(6));
-            TSingleton<EventSystem>.S.Send(EventID.OnChefGuideEnd);
+            Press(Panel(UIID.CookManagePanel), "Chef/0");
+            Press(Panel(UIID.CookManagePanel), "Seat1");
             Assert.True(TMonoSingleton<GuideMgr>.S.IsGuideFinish(6));
             Assert.False(TMonoSingleton<GuideMgr>.S.IsGuideFinish(7));
         }

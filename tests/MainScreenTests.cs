@@ -250,6 +250,36 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
+        public void BoosterAdFillsAThirdOfTheBarAndDoublesTheCustomersUntilItEnds()
+        {
+            StartReturning();
+            BigInteger profit = TMonoSingleton<LevelControl>.S.GetPerMinProf();
+            Get<Button>("m_BoosterBtn").onClick.Invoke();
+            AbstractPanel booster = TMonoSingleton<UIMgr>.S.FindPanel(UIID.BoosterPanel);
+            TSingleton<AdsMgr>.S.isAdFinish = false;
+            Press(booster, "button_Reward");
+            Assert.Equal(0, PlayerInfo.data.m_RateTime);
+            TSingleton<AdsMgr>.S.isAdFinish = true;
+            Press(booster, "button_Reward");
+            Assert.Equal(7200, PlayerInfo.data.m_RateTime);
+            Assert.Equal(1, PlayerInfo.data.m_RateLevel);
+            Assert.Equal(profit * 2, TMonoSingleton<LevelControl>.S.GetPerMinProf());
+            Assert.Equal(1 / 3f, Get<Image>("m_Slider").fillAmount, 3);
+            Assert.True(Active("m_BoosterSpineList1"));
+            for (int i = 0; i < 3; i++)
+            {
+                Press(booster, "button_Reward");
+            }
+            Assert.Equal(21600, PlayerInfo.data.m_RateTime);
+            Assert.Equal(3, PlayerInfo.data.m_RateLevel);
+
+            PlayerInfo.data.m_RateTime = 2;
+            Run(2.5f);
+            Assert.Equal(0, PlayerInfo.data.m_RateLevel);
+            Assert.Equal(profit, TMonoSingleton<LevelControl>.S.GetPerMinProf());
+        }
+
+        [Fact]
         public void BoostBarCountsDownAndChefsAndTheTestButtonShow()
         {
             StartProcess();

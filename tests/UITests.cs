@@ -102,6 +102,31 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
+        public void DishUpgradeRaisesItsFoodLevelThenWaitsItsTimeOrTheClear()
+        {
+            StartGame();
+            UpgradeInfo info = TSingleton<UpgradeInfoHelper>.S.GetInfoById(0);
+            info.Unlock();
+            AbstractPanel lab = TMonoSingleton<UIMgr>.S.OpenPanel(UIID.FoodLabPanel);
+            string dish = "FoodLabScrollPage/Viewport/Content/Dish0/";
+            Press(lab, dish + "m_UpgradeButton");
+            Assert.Equal(2, info.FoodLevel);
+            Run(0.1f);
+            Assert.Equal("300s", Node<Text>(lab, dish + "m_TimeText").text);
+            Press(lab, dish + "m_UpgradeButton");
+            Assert.Equal(2, info.FoodLevel);
+            Press(lab, "button_ClearAdCD");
+            Press(lab, dish + "m_UpgradeButton");
+            Assert.Equal(3, info.FoodLevel);
+            Run(299f, 1f);
+            Press(lab, dish + "m_UpgradeButton");
+            Assert.Equal(3, info.FoodLevel);
+            Run(2f, 1f);
+            Press(lab, dish + "m_UpgradeButton");
+            Assert.Equal(4, info.FoodLevel);
+        }
+
+        [Fact]
         public void ClearCooldownNeedsAFinishedAd()
         {
             StartGame();
