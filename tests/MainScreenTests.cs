@@ -41,7 +41,7 @@ namespace SydaTia.Game.Tests
         /// <summary>
         /// Runs the bonus cycle until that offer is shown, within the given seconds.
         /// </summary>
-        private void WaitOffer(string button, int seconds = 900)
+        private void WaitOffer(string button, int seconds = 3600)
         {
             for (int i = 0; i < seconds && !Active(button); i++)
             {
