@@ -61,11 +61,11 @@ namespace SydaTia.Game.Tests
             Run(1.1f);
             Assert.Equal(0.5f, Get<Image>("m_LevelFillIamge").fillAmount, 3);
             PlayerInfo.data.AddLevel(5, 1f);
-            AbstractPanel levelUp = TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel);
+            AbstractPanel levelUp = Panel(UIID.LevelUpPanel);
             Assert.Equal("2", Node<Text>(levelUp, "m_LevelText").text);
             Assert.Equal("1", Get<Text>("m_LevelText").text);
             Press(levelUp, "button_Back");
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.LevelUpPanel));
+            Assert.Null(Panel(UIID.LevelUpPanel));
             Assert.Equal("2", Get<Text>("m_LevelText").text);
         }
 
@@ -147,18 +147,18 @@ namespace SydaTia.Game.Tests
             StartReturning(4);
             WaitOffer("m_VipBonusButton");
             Get<Button>("m_VipBonusButton").onClick.Invoke();
-            AbstractPanel vip = TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel);
+            AbstractPanel vip = Panel(UIID.VipBonusPanel);
             Run(100f, 0.5f);
             Assert.False(Active("m_GoldBonusButton") || Active("m_VipBonusButton") || Active("m_FireBonusButton"));
             BigInteger gold = PlayerInfo.data.GetGoldCount();
             TSingleton<AdsMgr>.S.isAdFinish = false;
             Press(vip, "button_Reward");
             Assert.Equal(gold, PlayerInfo.data.GetGoldCount());
-            Assert.NotNull(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
+            Assert.NotNull(Panel(UIID.VipBonusPanel));
             TSingleton<AdsMgr>.S.isAdFinish = true;
             Press(vip, "button_Reward");
             Assert.Equal(gold + 22500, PlayerInfo.data.GetGoldCount());
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.VipBonusPanel));
+            Assert.Null(Panel(UIID.VipBonusPanel));
             bool offered = false;
             for (int i = 0; i < 46; i++)
             {
@@ -176,14 +176,14 @@ namespace SydaTia.Game.Tests
             Get<Button>("m_BusBonusButton").onClick.Invoke();
             Transform men = TMonoSingleton<ManController>.S.GetManRoot();
             int count = men.childCount;
-            Press(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel), "button_Reward");
+            Press(Panel(UIID.BusBonusPanel), "button_Reward");
             Assert.Equal(count + TMonoSingleton<LevelControl>.S.GetBusInitMan(), men.childCount);
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+            Assert.Null(Panel(UIID.BusBonusPanel));
 
             WaitOffer("m_BusBonusButton", 46);
             Get<Button>("m_BusBonusButton").onClick.Invoke();
-            Press(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel), "button_Back");
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.BusBonusPanel));
+            Press(Panel(UIID.BusBonusPanel), "button_Back");
+            Assert.Null(Panel(UIID.BusBonusPanel));
             WaitOffer("m_BusBonusButton", 46);
         }
 
@@ -224,16 +224,16 @@ namespace SydaTia.Game.Tests
         {
             StartReturning(4, 600);
             Run(1f);
-            AbstractPanel popup = TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel);
+            AbstractPanel popup = Panel(UIID.OfflinePanel);
             Assert.Equal("15K", Node<Text>(popup, "m_EarnText").text);
             BigInteger gold = PlayerInfo.data.GetGoldCount();
             Press(popup, "button_Back");
             Assert.Equal(gold + 15000, PlayerInfo.data.GetGoldCount());
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
+            Assert.Null(Panel(UIID.OfflinePanel));
 
             PlayerInfo.data.m_OfflineTime = 120;
             GamingPanel.TryOpenOfflinePanel();
-            Assert.Null(TMonoSingleton<UIMgr>.S.FindPanel(UIID.OfflinePanel));
+            Assert.Null(Panel(UIID.OfflinePanel));
         }
     
         [Fact]
@@ -255,7 +255,7 @@ namespace SydaTia.Game.Tests
             StartReturning();
             BigInteger profit = TMonoSingleton<LevelControl>.S.GetPerMinProf();
             Get<Button>("m_BoosterBtn").onClick.Invoke();
-            AbstractPanel booster = TMonoSingleton<UIMgr>.S.FindPanel(UIID.BoosterPanel);
+            AbstractPanel booster = Panel(UIID.BoosterPanel);
             TSingleton<AdsMgr>.S.isAdFinish = false;
             Press(booster, "button_Reward");
             Assert.Equal(0, PlayerInfo.data.m_RateTime);
