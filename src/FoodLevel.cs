@@ -50,7 +50,7 @@ namespace SydaTia.Game
 
 		public void TaskReward ()
 		{
-			BigInteger bigInteger = new BigInteger (TDTaskCookTable.dataList [id].reward);
+			BigInteger bigInteger = new BigInteger (TDTaskFoodTable.dataList [id].reward);
 			DataClassHandler<PlayerInfo>.data.AddGoldCount (bigInteger, false, false);
 		}
 	}

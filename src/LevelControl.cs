@@ -66,7 +66,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// What one customer pays: the income of every open restaurant.
+        /// What one customer pays: the income of every open restaurant, times 50 for each rebirth
+        /// done.
         /// </summary>
         public BigInteger GetManIncome()
         {
@@ -77,6 +78,10 @@ namespace SydaTia.Game
                 {
                     income = income + info.GetIncome();
                 }
+            }
+            for (int i = 1; i < PlayerInfo.data.m_ReBornCount; i++)
+            {
+                income = income * 50;
             }
             return income;
         }

@@ -129,18 +129,19 @@ namespace SydaTia.Game.Tests
         {
             StartProcess();
             TaskSystem tasks = TSingleton<TaskSystem>.S;
-            Assert.True(tasks.GetTaskFoodReason(false));
-            // FoodLevel rewards are read from the cook table: row 0 pays 150.
-            Assert.True(tasks.GetTaskFoodReason(true));
-            Assert.Equal((BigInteger)150, PlayerInfo.data.GetGoldCount());
-            // Two dishes must be at level 1 exactly: dishes above it do not count.
-            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).FoodLevel = 2;
-            TSingleton<UpgradeInfoHelper>.S.GetInfoById(2).FoodLevel = 2;
+            // Every dish starts at level 1: the first task wants one at level 2.
             Assert.False(tasks.GetTaskFoodReason(false));
-            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).FoodLevel = 1;
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).FoodLevel = 2;
+            Assert.True(tasks.GetTaskFoodReason(false));
+            // The claim pays TDTaskFood's 120; the next task wants two dishes at level 2 exactly.
+            Assert.False(tasks.GetTaskFoodReason(true));
+            Assert.Equal((BigInteger)120, PlayerInfo.data.GetGoldCount());
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(2).FoodLevel = 3;
+            Assert.False(tasks.GetTaskFoodReason(false));
+            TSingleton<UpgradeInfoHelper>.S.GetInfoById(2).FoodLevel = 2;
             Assert.False(tasks.GetTaskFoodReason(true));
             Assert.False(tasks.GetTaskFoodReason(true));
-            Assert.Equal((BigInteger)400, PlayerInfo.data.GetGoldCount());
+            Assert.Equal((BigInteger)360, PlayerInfo.data.GetGoldCount());
         }
 
         [Fact]

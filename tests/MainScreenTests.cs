@@ -215,8 +215,14 @@ namespace SydaTia.Game.Tests
             Assert.False(TSingleton<UpgradeInfoHelper>.S.GetInfoById(1).m_IsUnLock);
             Assert.Equal(1, TSingleton<CashierInfoHelper>.S.GetInfoById(0).m_level);
             Assert.Equal("USAFlagButton", Get<Image>("m_RebornButton").sprite.name);
+            // Restaurant 0 at level 1 pays 10 a customer in the first country, 50 times that here.
             Run(10f);
-            Assert.True(PlayerInfo.data.GetGoldCount() > 0);
+            BigInteger gold = PlayerInfo.data.GetGoldCount();
+            Assert.True(gold > 0);
+            Assert.Equal(gold, gold / 500 * 500);
+            Assert.Equal((BigInteger)6000, TMonoSingleton<LevelControl>.S.GetPerMinProf());
+            PlayerInfo.data.m_ReBornCount = 3;
+            Assert.Equal((BigInteger)25000, TMonoSingleton<LevelControl>.S.GetManIncome());
         }
 
         [Fact]
