@@ -102,6 +102,8 @@ namespace SydaTia.Game
             else
             {
                 // The mask blocks input until the single check below, which sends true or false.
+                // This path does not wait, so the delay counts as passed.
+                TimeCount = time;
                 TMonoSingleton<Ixberex.UIMgr>.S.OpenTopPanel(EngineUI.MaskPanel);
                 TMonoSingleton<Timer>.S.Post2Really((x) =>
                 {

@@ -62,8 +62,9 @@ namespace SydaTia.Game
             Ixberex.Log.i("开始延迟引导");
             // The mask blocks input during the wait and is closed once the trigger is ready.
             TMonoSingleton<Ixberex.UIMgr>.S.OpenTopPanel(EngineUI.MaskPanel);
-            // Cancelled once ready. Count goes back to 0, so the next refresh waits the full
-            // number again.
+            // Cancelled once ready, or by the next refresh before it starts its own. Count goes back
+            // to 0, so the next refresh waits the full number again.
+            TMonoSingleton<Ixberex.Timer>.S.Cancel(TimeIndex);
             TimeIndex = TMonoSingleton<Ixberex.Timer>.S.Post2Really((x) =>
             {
                 Count++;

@@ -90,8 +90,14 @@ namespace SydaTia.Game
         /// </summary>
         protected override void OnFinish(bool forceClean)
         {
-            GuideBtn.GetComponent<Image>().enabled = false;
-            GuideBtn.enabled = false;
+            // GuideBtn is null when OnStart found no target.
+            if (GuideBtn != null)
+            {
+                // Removing the listener keeps later taps from running this step again.
+                GuideBtn.onClick.RemoveListener(OnGuideBtnClick);
+                GuideBtn.GetComponent<Image>().enabled = false;
+                GuideBtn.enabled = false;
+            }
             TMonoSingleton<CameraControl>.S.GetComponentInChildren<CameraCtrl>().AppointZ(false, 0f);
                        
             TMonoSingleton<Ixberex.UIMgr>.S.ClosePanelAsUIID<UIID>(UIID.MyGuidePanel);

@@ -117,17 +117,17 @@ namespace SydaTia.Game
             OnMoneyAddRefresh();
             // Sending OnRunBonus from elsewhere restarts the bonus cycle, for example after a VIP
             // or bus panel.
-            TSingleton<EventSystem>.S.Register(EventID.OnRunBonus, RunBonus);
-            TSingleton<EventSystem>.S.Register(EventID.OnCookerGet, PlayParticle);
-            TSingleton<EventSystem>.S.Register(EventID.OnReborn, UpdateNewCountry);
+            RegisterEvent(EventID.OnRunBonus, RunBonus);
+            RegisterEvent(EventID.OnCookerGet, PlayParticle);
+            RegisterEvent(EventID.OnReborn, UpdateNewCountry);
             // OnMoneyRefresh drives three handlers: the country list, the button visibility and the
             // money text.
-            TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, UpdateNewCountry);
-            TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, OnMoneyAddRefresh);
-            TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, UpdateMyUI);
-            TSingleton<EventSystem>.S.Register(EventID.OnExpAddRefresh, OnExpAddRefresh);
-            TSingleton<EventSystem>.S.Register(EventID.OnRateTimeRefresh, UpdateRateTime);
-            TSingleton<EventSystem>.S.Register(EventID.OnRateStateRefresh, UpdateRateState);
+            RegisterEvent(EventID.OnMoneyRefresh, UpdateNewCountry);
+            RegisterEvent(EventID.OnMoneyRefresh, OnMoneyAddRefresh);
+            RegisterEvent(EventID.OnMoneyRefresh, UpdateMyUI);
+            RegisterEvent(EventID.OnExpAddRefresh, OnExpAddRefresh);
+            RegisterEvent(EventID.OnRateTimeRefresh, UpdateRateTime);
+            RegisterEvent(EventID.OnRateStateRefresh, UpdateRateState);
             // This starts the first bonus cycle when the panel is built.
             RunBonus();
         }
@@ -148,6 +148,8 @@ namespace SydaTia.Game
         protected override void BeforDestroy()
         {
             base.BeforDestroy();
+            Timer.S.Cancel(m_BonusTimerId);
+            Timer.S.Cancel(m_TimerID);
             m_BoosterBtn.onClick.RemoveAllListeners();
             m_ChefBtn.onClick.RemoveAllListeners();
             m_RestaurantBtn.onClick.RemoveAllListeners();

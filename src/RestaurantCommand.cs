@@ -101,15 +101,19 @@ namespace SydaTia.Game
 
         protected override void OnFinish(bool forceClean)
         {
-            // Removing the listener keeps a reused button from finishing this step again on a
-            // later tap.
-            GuideBtn.onClick.RemoveListener(OnGuideBtnClick);
-            // On a forced clean the button is left visible.
-            if (m_NeedHide && !forceClean)
+            // GuideBtn is null when OnStart found no target.
+            if (GuideBtn != null)
             {
-                GuideBtn.gameObject.SetActive(false);
-                GuideBtn.GetComponent<Image>().enabled = false;
-                GuideBtn.enabled = false;
+                // Removing the listener keeps a reused button from finishing this step again on a
+                // later tap.
+                GuideBtn.onClick.RemoveListener(OnGuideBtnClick);
+                // On a forced clean the button is left visible.
+                if (m_NeedHide && !forceClean)
+                {
+                    GuideBtn.gameObject.SetActive(false);
+                    GuideBtn.GetComponent<Image>().enabled = false;
+                    GuideBtn.enabled = false;
+                }
             }
             TMonoSingleton<CameraControl>.S.GetComponentInChildren<CameraCtrl>().AppointZ(false, 0f);
 

@@ -57,7 +57,9 @@ namespace SydaTia.Game
 
         protected void OnDestroy()
         {
-         
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnPlayerLevelUp, UpdateUI);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnMoneyRefresh, UpdateUI);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnUpgradeAllCashier, AdClick);
         }
 
         private void OnPriceValueUpdate()
@@ -135,7 +137,7 @@ namespace SydaTia.Game
 
         protected void Awake()
         {
-            // These registrations have no matching unregister in OnDestroy.
+            // OnDestroy unregisters these events.
             m_UpgradeButton.onLonClick.AddListener(OnClickActionButton);
             TSingleton<EventSystem>.S.Register(EventID.OnPlayerLevelUp, UpdateUI);
             TSingleton<EventSystem>.S.Register(EventID.OnMoneyRefresh, UpdateUI);

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Ixberex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,6 +24,16 @@ namespace SydaTia.Game.Tests
             Node<Button>(Panel(UIID.GamingPanel), "GuideTouchTarget").onClick.Invoke();
             Assert.True(TMonoSingleton<GuideMgr>.S.IsGuideFinish(1));
             Run(0.5f);
+
+            // A step whose target is missing still finishes and hands on to the next.
+            int[] next = Count(EventID.OnGuideNextRefresh);
+            foreach (AbstractGuideCommand command in new AbstractGuideCommand[] { new RestaurantCommand(), new FirstGuideCommand() })
+            {
+                command.SetParam(new object[] { new UINodeFinder("GamingPanel/Missing"), "1" });
+                typeof(AbstractGuideCommand).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
+                typeof(AbstractGuideCommand).GetMethod("Finish", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, new object[] { false });
+            }
+            Assert.Equal(2, next[0]);
 
             Restart();
             StartProcess();

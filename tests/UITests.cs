@@ -63,6 +63,9 @@ namespace SydaTia.Game.Tests
             Assert.True(desk.activeSelf);
             Assert.Equal("Lv1", Row(panel, 1).m_LevelText.text);
 
+            // Rows of a closed list take no part in the next one's upgrade-all.
+            TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(UIID.CashierPanel);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CashierPanel);
             TSingleton<EventSystem>.S.Send(EventID.OnUpgradeAllCashier);
             Assert.Equal(3, TSingleton<CashierInfoHelper>.S.GetInfoById(0).m_level);
             Assert.Equal(2, TSingleton<CashierInfoHelper>.S.GetInfoById(1).m_level);
