@@ -27,6 +27,11 @@ namespace SydaTia.Game
             ReBuildPage();
         }
 
+        private void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnReborn, OnReborn);
+        }
+
         void OnReborn(int key, params object[] param)
         {
             OnClose();
