@@ -17,17 +17,17 @@ namespace SydaTia.Game
 
 		public bool bFinish ()
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < TSingleton<UpgradeInfoHelper>.S.GetUpgradeInfoList ().Count; i++) {
 				// -1 marks an empty slot.
 				if (TSingleton<UpgradeInfoHelper>.S.GetUpgradeInfoList () [i].Chef1 != -1) {
-					num++;
+					count++;
 				}
 				if (TSingleton<UpgradeInfoHelper>.S.GetUpgradeInfoList () [i].Chef2 != -1) {
-					num++;
+					count++;
 				}
 			}
-			if (num >= goal) {
+			if (count >= goal) {
 				return true;
 			}
 			return false;
@@ -44,8 +44,8 @@ namespace SydaTia.Game
 
 		public void TaskReward ()
 		{
-			BigInteger bigInteger = new BigInteger (TDTaskCookTable.dataList [id].reward);
-			DataClassHandler<PlayerInfo>.data.AddGoldCount (bigInteger, false, false);
+			BigInteger reward = new BigInteger (TDTaskCookTable.dataList [id].reward);
+			DataClassHandler<PlayerInfo>.data.AddGoldCount (reward, false, false);
 		}
 	}
 }

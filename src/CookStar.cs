@@ -36,8 +36,8 @@ namespace SydaTia.Game
 		public void TaskReward ()
 		{
 			// Reward comes from the cook task table, indexed by id.
-			BigInteger bigInteger = new BigInteger (TDTaskCookTable.dataList [id].reward);
-			DataClassHandler<PlayerInfo>.data.AddGoldCount (bigInteger, false, false);
+			BigInteger reward = new BigInteger (TDTaskCookTable.dataList [id].reward);
+			DataClassHandler<PlayerInfo>.data.AddGoldCount (reward, false, false);
 		}
 	}
 }

@@ -19,13 +19,13 @@ namespace SydaTia.Game
 		/// </summary>
 		public bool bFinish ()
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < TSingleton<UpgradeInfoHelper>.S.GetUpgradeInfoList().Count; i++) {
 				if (TSingleton<UpgradeInfoHelper>.S.GetUpgradeInfoList()[i].FoodLevel == foodLevel) {
-					num++;
+					count++;
 				}
 			}
-			if (num >= foodSum) {
+			if (count >= foodSum) {
 				return true;
 			}
 			return false;
@@ -36,22 +36,20 @@ namespace SydaTia.Game
 			this.id = id;
 			// Parameter is "sum#level": "3#5" needs at least three dishes at level 5.
 			if (args.Length > 0) {
-				string text = args[0] as string;
+				string param = args[0] as string;
 				// Without '#', both fields stay 0 and any count meets the goal.
-				if (text.Contains ("#")) {
-					string[] array = text.Split(new char[] {
-						'#'
-					});
-					foodSum = int.Parse (array [0]);
-					foodLevel = int.Parse (array [1]);
+				if (param.Contains ("#")) {
+					string[] answer = param.Split('#');
+					foodSum = int.Parse (answer [0]);
+					foodLevel = int.Parse (answer [1]);
 				}
 			}
 		}
 
 		public void TaskReward ()
 		{
-			BigInteger bigInteger = new BigInteger (TDTaskFoodTable.dataList [id].reward);
-			DataClassHandler<PlayerInfo>.data.AddGoldCount (bigInteger, false, false);
+			BigInteger reward = new BigInteger (TDTaskFoodTable.dataList [id].reward);
+			DataClassHandler<PlayerInfo>.data.AddGoldCount (reward, false, false);
 		}
 	}
 }

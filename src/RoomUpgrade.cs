@@ -30,21 +30,19 @@ namespace SydaTia.Game
 		{
 			this.id = id;
 			if (args.Length > 0) {
-				string text = args[0] as string;
-				if (text.Contains ("#")) {
-					string[] array = text.Split(new char[] {
-						'#'
-					});
-					roomIndex = int.Parse (array [0]);
-					goal = int.Parse (array [1]);
+				string param = args[0] as string;
+				if (param.Contains ("#")) {
+					string[] answer = param.Split('#');
+					roomIndex = int.Parse (answer [0]);
+					goal = int.Parse (answer [1]);
 				}
 			}
 		}
 
 		public void TaskReward ()
 		{
-			BigInteger bigInteger = new BigInteger (TDTaskOtherTable.dataList [id].reward);
-			DataClassHandler<PlayerInfo>.data.AddGoldCount (bigInteger, false, false);
+			BigInteger reward = new BigInteger (TDTaskOtherTable.dataList [id].reward);
+			DataClassHandler<PlayerInfo>.data.AddGoldCount (reward, false, false);
 		}
 	}
 }
