@@ -102,9 +102,9 @@ namespace SydaTia.Game
         {
             if (m_RunSpawnManTimer != -1)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_RunSpawnManTimer);
+                TMonoSingleton<Timer>.S.Cancel(m_RunSpawnManTimer);
             }
-            m_RunSpawnManTimer = TMonoSingleton<global::Ixberex.Timer>.S.Post2Scale((V) =>
+            m_RunSpawnManTimer = TMonoSingleton<Timer>.S.Post2Scale((V) =>
             {
                 SpawnMan();
             }, TMonoSingleton<LevelControl>.S.GetGuestCal(DataClassHandler<PlayerInfo>.data.m_GuestLevel) / (float)DataClassHandler<PlayerInfo>.data.m_GuestRate);
@@ -115,9 +115,9 @@ namespace SydaTia.Game
         {
             if (m_RunSpawnCookerTimer != -1)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_RunSpawnCookerTimer);
+                TMonoSingleton<Timer>.S.Cancel(m_RunSpawnCookerTimer);
             }
-            m_RunSpawnCookerTimer = TMonoSingleton<global::Ixberex.Timer>.S.Post2Scale((V) =>
+            m_RunSpawnCookerTimer = TMonoSingleton<Timer>.S.Post2Scale((V) =>
             {
                 // There are five chef slots, so no chef spawns once all five are taken.
                 if (m_CookerCount >= 5)
@@ -226,9 +226,8 @@ namespace SydaTia.Game
         /// </summary>
         public void RecycleCookerRoot()
         {
-            // This local shadows the m_CookerCount field.
-            int m_CookerCount = m_RecycleCookerRoot.transform.childCount;
-            for (int i = 0; i < m_CookerCount; i++)
+            int childCount = m_RecycleCookerRoot.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 if (m_RecycleCookerRoot.GetChild(0).transform.GetComponent<CookerWalker>())
                 {
@@ -244,11 +243,11 @@ namespace SydaTia.Game
         {
             if (m_RunSpawnManTimer != -1)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_RunSpawnManTimer);
+                TMonoSingleton<Timer>.S.Cancel(m_RunSpawnManTimer);
             }
             if (m_RunSpawnCookerTimer != -1)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_RunSpawnCookerTimer);
+                TMonoSingleton<Timer>.S.Cancel(m_RunSpawnCookerTimer);
             }
             RecycleAllCooker();
             RecycleAllMen();
@@ -256,8 +255,8 @@ namespace SydaTia.Game
 
         private void RecycleAllCooker()
         {
-            int m_CookerCount = m_CookerRoot.transform.childCount;
-            for (int i = 0; i < m_CookerCount; i++)
+            int childCount = m_CookerRoot.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 if (m_CookerRoot.GetChild(0).transform.GetComponent<CookerWalker>())
                 {
@@ -269,8 +268,8 @@ namespace SydaTia.Game
 
         private void RecycleAllMen()
         {
-            int m_CookerCount = m_ManRoot.transform.childCount;
-            for (int i = 0; i < m_CookerCount; i++)
+            int childCount = m_ManRoot.transform.childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 if (m_ManRoot.GetChild(0).transform.GetComponent<Man>())
                 {

@@ -92,7 +92,7 @@ namespace SydaTia.Game
             // A guide customer appears only on the first run, when the first restaurant opens.
             if (DataClassHandler<PlayerInfo>.data.m_ReBornCount == 1 && DataClassHandler<PlayerInfo>.data.GetUnlockMainLevel() == 1)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Post2Really((V) =>
+                TMonoSingleton<Timer>.S.Post2Really((V) =>
                 {
                     TMonoSingleton<ManController>.S.SpawnOneGuideMan();
                 }, 0.5f);
