@@ -192,7 +192,7 @@ namespace SydaTia.Game
                 // The bar fills in proportion to m_RateTime out of 21600. For example, 10800 fills
                 // half. A value of zero or below is left to UpdateRateState, which empties the
                 // bar.
-                m_Slider.fillAmount = DataClassHandler<PlayerInfo>.data.m_RateTime / 21600f;
+                m_Slider.fillAmount = (float)DataClassHandler<PlayerInfo>.data.m_RateTime / BoosterPanel.FullTime;
             }
             // Rate levels 0 to 3 pick the matching spine. Any other level shows spine 0.
             switch (DataClassHandler<PlayerInfo>.data.m_RateLevel)
@@ -1003,7 +1003,7 @@ namespace SydaTia.Game
                 m_FireBG.gameObject.SetActive(true);
 
                 m_FireF.fillAmount = 1;
-                ShortcutExtensions46.DOFillAmount(m_FireF, 0, TMonoSingleton<LevelControl>.S.InitFireBonusTimer).SetUpdate(true);
+                m_FireF.DOFillAmount(0, TMonoSingleton<LevelControl>.S.InitFireBonusTimer).SetUpdate(true);
 
                 Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().enabled = true;
 

@@ -145,7 +145,7 @@ namespace SydaTia.Game
         /// Seconds a finished ad adds, and the full bar.
         /// </summary>
         private const int BoostTime = 7200;
-        private const int FullTime = 21600;
+        public const int FullTime = 21600;
 
         [SerializeField] private Button button_Back;
         [SerializeField] private Button button_Reward;
